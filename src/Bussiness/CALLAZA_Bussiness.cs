@@ -33,13 +33,13 @@ namespace CALLAZA.Base.Bussiness
             sComputerName = sComputerName.ToUpper();
 
             // In a remote session "Volatile Environment" holds CLIENTNAME, either directly or
-            // under a per-session subkey. If the key is missing, regKey is null and this throws.
+            // under a per-session subkey. A missing key (regKey null) means no CLIENTNAME.
             Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Volatile Environment");
             string sClientName = "";
             string[] valueNames;
             // When subkeys exist, only the subkeys are searched and the values directly on the key
             // are ignored.
-            if (regKey.SubKeyCount > 0)
+            if (regKey != null && regKey.SubKeyCount > 0)
             {
                 string[] registryKeyNames = regKey.GetSubKeyNames();
                 Microsoft.Win32.RegistryKey curKey = null;
@@ -64,7 +64,7 @@ namespace CALLAZA.Base.Bussiness
                 }
 
             }
-            else
+            else if (regKey != null)
             {
                 valueNames = regKey.GetValueNames();
                 foreach (string curValueName in valueNames)
@@ -80,7 +80,7 @@ namespace CALLAZA.Base.Bussiness
 
             // "CONSOLE" or no CLIENTNAME (an empty string) falls back to the machine name.
             // Example: "PC01" becomes "0000000000000000pc01", whose last 5 characters are "0pc01".
-            string sUserID = (sClientName.ToUpper() == "CONSOLE" ? sComputerName.Trim().ToLower() : sClientName.Trim().ToLower());
+            string sUserID = (sClientName == "" || sClientName.ToUpper() == "CONSOLE" ? sComputerName.Trim().ToLower() : sClientName.Trim().ToLower());
             sUserID = sUserID.PadLeft(iLength, '0');
             sUserID = sUserID.Substring(0, iLength);
             sUserID = sUserID.Substring(iLength-5);

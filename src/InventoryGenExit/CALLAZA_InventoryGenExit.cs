@@ -186,9 +186,10 @@ namespace CALLAZA.Base.InventoryGenExit
             }
             finally
             {
-                // Releases the COM object even on failure. If GetBusinessObject threw, it is still
-                // null here, and ReleaseComObject throws on null.
-                System.Runtime.InteropServices.Marshal.ReleaseComObject(boInventoryGenExit);
+                // Releases the COM object even on failure; there is none to release when
+                // GetBusinessObject threw (null) or the document is not a COM object.
+                if (boInventoryGenExit != null && System.Runtime.InteropServices.Marshal.IsComObject(boInventoryGenExit))
+                    System.Runtime.InteropServices.Marshal.ReleaseComObject(boInventoryGenExit);
                 boInventoryGenExit = null;
             }
         }
