@@ -127,6 +127,7 @@ namespace CALLAZA.Base.Tests
                 Assert.Equal(machine, userRef.Substring(0, 5));
 
                 Microsoft.Win32.RegistryKey regKey = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(key);
+                Assert.Equal(machine, bussiness.CALLAZA_m_GetUserRef(20).Substring(0, 5));
                 regKey.SetValue("CLIENTNAME", "Remote-PC07");
                 Assert.Equal("-pc07", bussiness.CALLAZA_m_GetUserRef(20).Substring(0, 5));
                 regKey.SetValue("CLIENTNAME", "CONSOLE");

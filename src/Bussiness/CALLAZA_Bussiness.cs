@@ -58,6 +58,7 @@ namespace CALLAZA.Base.Bussiness
                             break;
                         }
                     }
+                    curKey.Close();
                     // Stops at the first subkey that yields a non-empty CLIENTNAME.
                     if (sClientName != "")
                         break;
@@ -77,6 +78,8 @@ namespace CALLAZA.Base.Bussiness
                     }
                 }
             }
+            if (regKey != null)
+                regKey.Close();
 
             // "CONSOLE" or no CLIENTNAME (an empty string) falls back to the machine name.
             // Example: "PC01" becomes "0000000000000000pc01", whose last 5 characters are "0pc01".
@@ -337,12 +340,11 @@ namespace CALLAZA.Base.Bussiness
             {
                 if (callaza_a_bCrypted && CALLAZA_p_AddOn.CALLAZA_p_Sec)
                 {
-                    // If decryption throws, the stream is not closed, because Close is not in a
-                    // finally block.
-                    FileStream fsStream = new FileStream(callaza_a_sFilePath, FileMode.Open, FileAccess.Read);
-                    sRet = CALLAZA_p_GlobalCrypting.CALLAZA_m_DecryptDataG(callaza_a_sMode, fsStream);
-                    fsStream.Close();
-                    fsStream.Dispose();
+                    // The stream is closed even when decryption throws.
+                    using (FileStream fsStream = new FileStream(callaza_a_sFilePath, FileMode.Open, FileAccess.Read))
+                    {
+                        sRet = CALLAZA_p_GlobalCrypting.CALLAZA_m_DecryptDataG(callaza_a_sMode, fsStream);
+                    }
                 }
                 else
                 {
@@ -417,7 +419,7 @@ namespace CALLAZA.Base.Bussiness
                 sTemp = "";
                 callaza_a_clsItem.CALLAZA_p_ValueConverted = "";
             }
-            else if (callaza_a_iCharPressed >= 32 && sTemp.Length <= iMax)
+            else if (callaza_a_iCharPressed >= 32 && sTemp.Length < iMax)
             {
                 sTemp += chPress;
                 callaza_a_clsItem.CALLAZA_p_ValueConverted = callaza_a_clsItem.CALLAZA_p_ValueConverted + "*";
