@@ -3,7 +3,6 @@ using System.Collections;
 using System.Data;
 using System.IO;
 using System.Reflection;
-using System.Windows.Forms;
 using CALLAZA.Base.Function;
 
 namespace CALLAZA.Base.Bussiness

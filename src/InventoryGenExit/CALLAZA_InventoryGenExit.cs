@@ -1,7 +1,5 @@
 using System;
 using System.Collections;
-using CALLAZA.Base.Form;
-using CALLAZA.Base.InventoryGenExit;
 using SAPbobsCOM;
 
 namespace CALLAZA.Base.InventoryGenExit
