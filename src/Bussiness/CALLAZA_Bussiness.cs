@@ -409,7 +409,7 @@ namespace CALLAZA.Base.Bussiness
             string sTemp = callaza_a_sValue;
             int iMax = 30;
 
-            char chStar = Convert.ToChar("*");
+            char chStar = '*';
             char chPress = Convert.ToChar(callaza_a_iCharPressed);
             if (callaza_a_iCharPressed == 8 || 
                 (callaza_a_iCharPressed == 36 

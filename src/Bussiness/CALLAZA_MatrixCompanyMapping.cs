@@ -68,8 +68,7 @@ namespace CALLAZA.Base.Bussiness
         public void CALLAZA_m_AddMappingValues(string callaza_a_sMatrixColumnName, string callaza_a_sCompanyUserField, String callaza_a_sAdditiveValue, Bussiness.CALLAZA_Bussiness.callaza_enum_MatrixValueType callaza_a_Enum)
         {
             string callaza_l_sDataValue = "";
-            Bussiness.CALLAZA_Bussiness.callaza_enum_MatrixValueType callaza_l_enumMatrixValueType = callaza_a_Enum;
-            switch (callaza_l_enumMatrixValueType)
+            switch (callaza_a_Enum)
             {
                 case Bussiness.CALLAZA_Bussiness.callaza_enum_MatrixValueType.Date:
                     callaza_l_sDataValue = this.callaza_i_clsBussiness.CALLAZA_m_ConvertDateSapToSql(callaza_a_sAdditiveValue, true, this.callaza_i_clsBussiness.CALLAZA_p_AddOn.CALLAZA_p_SboCompany);
