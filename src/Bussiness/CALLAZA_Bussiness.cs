@@ -567,11 +567,11 @@ namespace CALLAZA.Base.Bussiness
         {
             DataSet dsTemp = null;
             Stream strStream = null;
-            Assembly mani = null;
+            Assembly curAsm = null;
             try
             {
-                mani = Assembly.GetExecutingAssembly();
-                strStream = mani.GetManifestResourceStream(callaza_a_sResourceName);
+                curAsm = Assembly.GetExecutingAssembly();
+                strStream = curAsm.GetManifestResourceStream(callaza_a_sResourceName);
 
                 if (strStream != null)
                 {
@@ -590,7 +590,7 @@ namespace CALLAZA.Base.Bussiness
             }
             finally
             {
-                mani = null;
+                curAsm = null;
             }
             return dsTemp;
         }

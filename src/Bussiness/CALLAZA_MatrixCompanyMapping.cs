@@ -65,10 +65,10 @@ namespace CALLAZA.Base.Bussiness
         /// Converts the additive value to SQL form based on its type before storing it. A date is
         /// converted using the company's date settings.
         /// </summary>
-        public void CALLAZA_m_AddMappingValues(string callaza_a_sMatrixColumnName, string callaza_a_sCompanyUserField, String callaza_a_sAdditiveValue, Bussiness.CALLAZA_Bussiness.callaza_enum_MatrixValueType callaza_a_Enum)
+        public void CALLAZA_m_AddMappingValues(string callaza_a_sMatrixColumnName, string callaza_a_sCompanyUserField, String callaza_a_sAdditiveValue, Bussiness.CALLAZA_Bussiness.callaza_enum_MatrixValueType callaza_a_enumMatrixValueType)
         {
             string callaza_l_sDataValue = "";
-            switch (callaza_a_Enum)
+            switch (callaza_a_enumMatrixValueType)
             {
                 case Bussiness.CALLAZA_Bussiness.callaza_enum_MatrixValueType.Date:
                     callaza_l_sDataValue = this.callaza_i_clsBussiness.CALLAZA_m_ConvertDateSapToSql(callaza_a_sAdditiveValue, true, this.callaza_i_clsBussiness.CALLAZA_p_AddOn.CALLAZA_p_SboCompany);

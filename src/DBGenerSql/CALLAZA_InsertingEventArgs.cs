@@ -20,12 +20,12 @@ namespace CALLAZA.Base.DBGenerSql
         /// <summary>
         /// No range check is made, so the current value may exceed the max value or be negative.
         /// </summary>
-        public CALLAZA_InsertingEventArgs(long callaza_a_iInsertingProgressMaxValue, long callaza_a_iInsertingProgressCurrentValue,
+        public CALLAZA_InsertingEventArgs(long callaza_a_lInsertingProgressMaxValue, long callaza_a_lInsertingProgressCurrentValue,
             string callaza_a_sInsertingCurrentObject,
             string callaza_a_sInsertingCurrentMessage)
         {
-            callaza_i_lInsertingProgressMaxValue = callaza_a_iInsertingProgressMaxValue;
-            callaza_i_lInsertingProgressCurrentValue = callaza_a_iInsertingProgressCurrentValue;
+            callaza_i_lInsertingProgressMaxValue = callaza_a_lInsertingProgressMaxValue;
+            callaza_i_lInsertingProgressCurrentValue = callaza_a_lInsertingProgressCurrentValue;
             callaza_i_sInsertingCurrentObject = callaza_a_sInsertingCurrentObject;
             callaza_i_sInsertingCurrentMessage = callaza_a_sInsertingCurrentMessage;
         }
